@@ -22,6 +22,10 @@ public abstract class BaseClient : IDisposable
     private readonly ClientOptions _options;
     private readonly ILogger _logger;
 
+    // The cancellation sources that GetCallContext makes for the call that
+    // ExecuteWithErrorHandlingAsync runs; they are disposed when that call ends.
+    private static readonly AsyncLocal<List<IDisposable>?> _callSources = new();
+
     public BaseClient(IOptions<ClientOptions> options, ILogger logger)
     {
         if (options is null)
@@ -60,6 +64,7 @@ public abstract class BaseClient : IDisposable
         // caller's token ends the call. A zero timeout cancels at once.
         timeoutCts.CancelAfter(timeout);
         var linkedCts = CancellationTokenSource.CreateLinkedTokenSource(timeoutCts.Token, cancellationToken);
+        _callSources.Value?.AddRange([linkedCts, timeoutCts]);
         var callOptions = new CallOptions(metaData, default, linkedCts.Token);
 
         return new CallContext(callOptions);
@@ -71,6 +76,8 @@ public abstract class BaseClient : IDisposable
     /// </summary>
     protected async Task<T> ExecuteWithErrorHandlingAsync<T>(Func<Task<T>> call)
     {
+        List<IDisposable> callSources = [];
+        _callSources.Value = callSources;
         try { return await call(); }
         catch (RpcException ex)
         {
@@ -86,9 +93,15 @@ public abstract class BaseClient : IDisposable
 
             throw;
         }
+        finally
+        {
+            callSources.ForEach(source => source.Dispose());
+        }
     }
     protected async Task ExecuteWithErrorHandlingAsync(Func<Task> call)
     {
+        List<IDisposable> callSources = [];
+        _callSources.Value = callSources;
         try { await call(); }
         catch (RpcException ex)
         {
@@ -101,6 +114,10 @@ public abstract class BaseClient : IDisposable
             _logger.Error(exception, "Error executing call");
 
             throw;
+        }
+        finally
+        {
+            callSources.ForEach(source => source.Dispose());
         }
     }
     /// <summary>
