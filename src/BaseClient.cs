@@ -137,11 +137,11 @@ public abstract class BaseClient : IDisposable
     /// </summary>
     private void HandleRpcException(RpcException rpcException)
     {
-        var index = rpcException.Trailers.FirstOrDefault(m => m.Key == "applicationexception");
+        var exceptionTrailer = rpcException.Trailers.FirstOrDefault(m => m.Key == "applicationexception");
 
-        if (index is not null)
+        if (exceptionTrailer is not null)
         {
-            var model = JsonConvert.DeserializeObject<ExceptionModel>(index!.Value);
+            var model = JsonConvert.DeserializeObject<ExceptionModel>(exceptionTrailer.Value);
 
             switch (rpcException.StatusCode)
             {
