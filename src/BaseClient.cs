@@ -50,9 +50,9 @@ public abstract class BaseClient : IDisposable
     {
         // Basic credentials are Base64 of "user:password" in ASCII, e.g. user "a" and password "b"
         // gives "YTpi".
-        var digest = Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes($"{_options.UserName}:{_options.Password}"));
+        var credentials = Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes($"{_options.UserName}:{_options.Password}"));
         var metaData = new Metadata();
-        metaData.Add("Authorization", $"Basic {digest}");
+        metaData.Add("Authorization", $"Basic {credentials}");
 
         // The tracing header is sent only when the provider has an id; otherwise the call goes
         // without it.

@@ -81,8 +81,8 @@ public class UserServiceStub(IConfiguration configuration, ILogger<UserServiceSt
         if (correlationId is not null)
             logger.LogInformation("X-Correlation-Id: {CorrelationId}", correlationId);
 
-        var digest = Convert.ToBase64String(Encoding.ASCII.GetBytes($"{configuration["UserName"]}:{configuration["Password"]}"));
-        if (headers.GetValue("authorization") != $"Basic {digest}")
+        var credentials = Convert.ToBase64String(Encoding.ASCII.GetBytes($"{configuration["UserName"]}:{configuration["Password"]}"));
+        if (headers.GetValue("authorization") != $"Basic {credentials}")
             throw Fail(StatusCode.Unauthenticated, "The user name or password is wrong.");
     }
 
